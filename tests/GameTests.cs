@@ -203,12 +203,16 @@ public class GameTests
     }
 
     [Fact]
-    public void AttacksKillOnlyThePeopleWithinTheirReach()
+    public void AttacksKillOnlyThePeopleWithinTheirReachUntilTheEnd()
     {
         string output = Level(2, "goto 0 0 56", "click Attack1", "click Attack2");
         Assert.DoesNotContain(People(), p => p.transform.position.x < 10);
         Assert.Equal(10 - People().Length, Count(output, "sound: blood"));
         Assert.NotEmpty(People());
+
+        string afterTheEnd = Level(1, "goto 0 -1 0", "goto Path", "click Attack1", "goto Coin 1");
+        Assert.DoesNotContain("sound: blood", afterTheEnd);
+        Assert.DoesNotContain("sound: coin", afterTheEnd);
     }
 
     [Fact]
