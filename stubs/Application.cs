@@ -28,7 +28,8 @@ namespace UnityEngine
 
         /// <summary>
         /// One frame of 0.02 s of scaled time: Update on the behaviours of active objects, then the
-        /// due coroutines and invokes. A level load asked before or during the frame is done at its end.
+        /// due coroutines and invokes. A level load asked by a click is done before the frame, one
+        /// asked during the frame at its end.
         /// </summary>
         public static void Frame()
         {
