@@ -9,9 +9,6 @@ using UnityEngine;
 /// </summary>
 public class GameManager : MonoBehaviour
 {
-    /// <summary>
-    /// Collect must stay the first member, because several checks test (int)mode == 0 for it.
-    /// </summary>
     public enum Mode {Collect, KillPeople}
     public Mode mode;
 
@@ -108,7 +105,7 @@ public class GameManager : MonoBehaviour
         
         // Coins are only enabled in Collect mode. Awake counts them afterwards, so this must run
         // before that count.
-        if ((int)mod == 0) posser.EnableCoins(CoinCount);
+        if (mod == Mode.Collect) posser.EnableCoins(CoinCount);
         // Detached here so the camera no longer moves with its parent.
         Camera.main.transform.parent = null;
     }
@@ -134,7 +131,7 @@ public class GameManager : MonoBehaviour
         posser = GetComponent <GamePositions>();
         SetLevel();
 
-        if ((int)mode == 0)
+        if (mode == Mode.Collect)
         {
             // FindGameObjectsWithTag only returns active objects, so this counts just the coins
             // EnableCoins turned on. With none active, 0 == 0 in SetCoinSlider finishes the level
@@ -294,7 +291,7 @@ public class GameManager : MonoBehaviour
         sounder.PlayOneShot(collectSound);
 
         // The sound plays in both modes, but coins only count in Collect mode.
-        if ((int)mode == 0)
+        if (mode == Mode.Collect)
         {
             collectedCoin++;
             SetCoinSlider();
