@@ -204,7 +204,7 @@ public class GameManager : MonoBehaviour
         for (int i = tempTimerValue - 1; i > -1; i--)
         {
             yield return new WaitForSeconds (0.2f);
-            timeSlider.value = (float)i / (float)tempTimerValue;
+            timeSlider.value = (float)i / tempTimerValue;
         }
         GameFinished(false, "TIME'S UP!");
     }
@@ -270,7 +270,7 @@ public class GameManager : MonoBehaviour
         {
             if (!enemyPool[i].activeInHierarchy)return enemyPool[i];
         }
-        GameObject tempEnemy = Instantiate(enemy) as GameObject;
+        GameObject tempEnemy = Instantiate(enemy);
         enemyPool.Add(tempEnemy);
         return tempEnemy;
     }
@@ -281,7 +281,7 @@ public class GameManager : MonoBehaviour
         {
             if (!bloodPool[i].activeInHierarchy) return bloodPool[i];
         }
-        GameObject tempBlood = Instantiate(blood) as GameObject;
+        GameObject tempBlood = Instantiate(blood);
         bloodPool.Add(tempBlood);
         return tempBlood;
     }
@@ -301,7 +301,7 @@ public class GameManager : MonoBehaviour
 
     void SetCoinSlider()
     {
-        coinSlider.value = (float)collectedCoin / (float)totalCoin;
+        coinSlider.value = (float)collectedCoin / totalCoin;
         if (collectedCoin == totalCoin) GameFinished(true, "COMPLETE!");
     }
 
@@ -328,7 +328,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     void SetPeopleSlider()
     {
-        peopleSlider.value = (float)killedEnemy / (float)enemyToKill;
+        peopleSlider.value = (float)killedEnemy / enemyToKill;
         if (killedEnemy == enemyToKill) GameFinished(true, "COMPLETE!");
     }
 
