@@ -444,8 +444,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     float RespawnPos()
     {
-        GameObject temp = GameObject.FindGameObjectWithTag("Respawn");
-        switch (temp.transform.name)
+        switch (GameObject.FindGameObjectWithTag("Respawn").transform.name)
         {
             case "Apocal": return 0;
             case "Cave": return -25;

@@ -17,13 +17,11 @@ public class Main : MonoBehaviour
         sounder = GetComponent<AudioSource>(); 
         SetSoundIcon();
         
-        int tempLock = PlayerPrefs.GetInt("DemonicCreatureLock");
         // Ads are only shown once a level beyond the first is unlocked. An object named "Ads" must
         // exist in the scene.
-        if (tempLock > 1)  
+        if (PlayerPrefs.GetInt("DemonicCreatureLock") > 1)  
         {
-            var ads = GameObject.Find("Ads").GetComponent<Ads>();
-            ads.Show();
+            GameObject.Find("Ads").GetComponent<Ads>().Show();
         }
 	}
 	
