@@ -90,7 +90,7 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    private void SetStats(Mode mod, int EnemyToKill, int KillTime, float HealthTimer, int FirstEnemyCount, int MaximumEnemyAlive, float TimeBetweenSpawns, int CoinCount, Vector3 pos, float transformY)
+    private void SetStats(Mode mod, int EnemyToKill, int KillTime, float HealthTimer, int FirstEnemyCount, int MaximumEnemyAlive, float TimeBetweenSpawns, int CoinCount, Vector3 pos, float rotationY)
     {
         mode = mod;
         enemyToKill = EnemyToKill;
@@ -101,7 +101,7 @@ public class GameManager : MonoBehaviour
         timeBetweenSpawns = TimeBetweenSpawns;
 
         playerObject.transform.position = pos;
-        playerObject.transform.eulerAngles = new Vector3(0, transformY, 0);
+        playerObject.transform.eulerAngles = new Vector3(0, rotationY, 0);
         
         // Coins are only enabled in Collect mode. Awake counts them afterwards, so this must run
         // before that count.
@@ -200,11 +200,11 @@ public class GameManager : MonoBehaviour
     IEnumerator SetTimer()
     {
         yield return new WaitForSeconds (2.0f);
-        int tempTimerValue = killTime * 5 - 1;
-        for (int i = tempTimerValue - 1; i > -1; i--)
+        int steps = killTime * 5 - 1;
+        for (int i = steps - 1; i > -1; i--)
         {
             yield return new WaitForSeconds (0.2f);
-            timeSlider.value = (float)i / tempTimerValue;
+            timeSlider.value = (float)i / steps;
         }
         GameFinished(false, "TIME'S UP!");
     }
@@ -228,10 +228,10 @@ public class GameManager : MonoBehaviour
         if (win)
         {
             stars.SetActive(true);
-            int currentOne = PlayerPrefs.GetInt("DemonicCreatureLock");
+            int levelLock = PlayerPrefs.GetInt("DemonicCreatureLock");
             // The lock only rises when the player beats the highest unlocked level. Replaying an
             // earlier level leaves it unchanged.
-            if (currentOne == currentLevel) PlayerPrefs.SetInt("DemonicCreatureLock", currentOne + 1);
+            if (levelLock == currentLevel) PlayerPrefs.SetInt("DemonicCreatureLock", levelLock + 1);
             if (mode == Mode.KillPeople) StopCoroutine("SetTimer");
         }
 
@@ -251,13 +251,13 @@ public class GameManager : MonoBehaviour
         // Counted before spawning so the alive cap in Update includes this enemy. KilledEnemy
         // lowers it again.
         activeEnemy++;
-        GameObject tempEnemy = GetPooledEnemy();
-        int rand = Random.Range(0, paths.Length);
+        GameObject pooledEnemy = GetPooledEnemy();
+        int path = Random.Range(0, paths.Length);
         // The int overload excludes the upper bound, so each offset is one of -2, -1, 0 or 1.
         Vector3 randOffset = new Vector3(Random.Range(-2, 2), 0, Random.Range(-2, 2));
-        tempEnemy.transform.position = paths[rand].position + randOffset;
+        pooledEnemy.transform.position = paths[path].position + randOffset;
         // The enemy is activated after it is placed, so it appears at the spawn point.
-        tempEnemy.SetActive(true);
+        pooledEnemy.SetActive(true);
     }
 
     /// <summary>
@@ -270,9 +270,9 @@ public class GameManager : MonoBehaviour
         {
             if (!enemyPool[i].activeInHierarchy)return enemyPool[i];
         }
-        GameObject tempEnemy = Instantiate(enemy);
-        enemyPool.Add(tempEnemy);
-        return tempEnemy;
+        GameObject newEnemy = Instantiate(enemy);
+        enemyPool.Add(newEnemy);
+        return newEnemy;
     }
 
     GameObject GetPooledBlood()
@@ -281,9 +281,9 @@ public class GameManager : MonoBehaviour
         {
             if (!bloodPool[i].activeInHierarchy) return bloodPool[i];
         }
-        GameObject tempBlood = Instantiate(blood);
-        bloodPool.Add(tempBlood);
-        return tempBlood;
+        GameObject newBlood = Instantiate(blood);
+        bloodPool.Add(newBlood);
+        return newBlood;
     }
 
     public void CollectCoin()
@@ -308,9 +308,9 @@ public class GameManager : MonoBehaviour
     public void KilledEnemy(Vector3 pos)
     {
         sounder.PlayOneShot(bloodSound);
-        GameObject temp = GetPooledBlood();
-        temp.transform.position = pos + bloodOffset;
-        temp.SetActive (true);
+        GameObject pooledBlood = GetPooledBlood();
+        pooledBlood.transform.position = pos + bloodOffset;
+        pooledBlood.SetActive (true);
         activeEnemy--;
         // Kills refill health in both modes, not only in KillPeople.
         healthSlider.value = 1.0f;
@@ -355,10 +355,10 @@ public class GameManager : MonoBehaviour
         else
         {
             PlayerPrefs.SetInt("DemonicCreatureLast", currentLevel + 1);
-            int currentOne = Application.loadedLevel;
+            int buildIndex = Application.loadedLevel;
             // Going from build index 4 back to 2 cycles through three scenes. This matches the
             // 1-4-7-10 / 2-5-8-11 / 3-6-9-12 grouping.
-            Application.LoadLevel((currentOne == 4) ? 2 : currentOne + 1);
+            Application.LoadLevel((buildIndex == 4) ? 2 : buildIndex + 1);
         }
     }
 

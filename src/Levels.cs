@@ -68,9 +68,9 @@ public class Levels : MonoBehaviour
     {
         sounder.Play();
         PlayerPrefs.SetInt("DemonicCreatureLast", i);
-        int currentOne = 1;
-        if (i == 2 || i == 5 || i == 8 || i == 11) currentOne = 2;
-        else if (i == 3 || i == 6 || i == 9 || i == 12) currentOne = 3;
-        Application.LoadLevel("Level" + currentOne);
+        int scene = 1;
+        if (i == 2 || i == 5 || i == 8 || i == 11) scene = 2;
+        else if (i == 3 || i == 6 || i == 9 || i == 12) scene = 3;
+        Application.LoadLevel("Level" + scene);
     }
 }
