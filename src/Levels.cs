@@ -34,8 +34,8 @@ public class Levels : MonoBehaviour
         }
 
         // A lock above 6 opens the second area first.
-        if (levelLock > 6) SetAreaLast(1);
-        else SetAreaLast(0);
+        if (levelLock > 6) ShowArea(1);
+        else ShowArea(0);
 
         sounder = GetComponent<AudioSource>();
 	}
@@ -49,14 +49,14 @@ public class Levels : MonoBehaviour
     {
         if (i == activeArea) return;
         sounder.Play();
-        SetAreaLast(i);
+        ShowArea(i);
     }
 
     /// <summary>
     /// The old area is hidden before the new one is shown. On the first call both are area 0, so it
     /// ends up active.
     /// </summary>
-    void SetAreaLast(int i)
+    void ShowArea(int i)
     {
         border.anchoredPosition = new Vector2((i == 0) ? -200 : 200, 75);
         areas[activeArea].SetActive (false);
