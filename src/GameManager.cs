@@ -60,7 +60,7 @@ public class GameManager : MonoBehaviour
     List<GameObject> enemyPool = new List<GameObject>();
     List<GameObject> bloodPool = new List<GameObject>();
     Vector3 bloodOffset = new Vector3(0, 2, 0);
-    float respawnPos;
+    float deathHeight;
 
     /// <summary>
     /// Levels 1,4,7,10 use Apocal spots, 2,5,8,11 Forest and 3,6,9,12 Cave, the same grouping
@@ -121,7 +121,7 @@ public class GameManager : MonoBehaviour
         Time.timeScale = 1;
         playerObject = GameObject.FindWithTag("Player");
         playerTransform = playerObject.transform;
-        respawnPos = RespawnPos();
+        deathHeight = DeathHeight();
 
         Player player = playerObject.GetComponent <Player>();
         attack1Button.onClick.AddListener (player.Attack1);
@@ -185,8 +185,8 @@ public class GameManager : MonoBehaviour
         // A kill refills health to 1.0. From there, a drain of 0.04 per second leaves 25 s to the
         // next kill, and 0.01 leaves 100 s.
         healthSlider.value -= healthTimer * Time.deltaTime;
-        // Falling below the scene's height threshold from RespawnPos also counts as death.
-        if (healthSlider.value < 0 || playerTransform.position.y < respawnPos) GameFinished(false, "DEAD!");
+        // Falling below the scene's height threshold from DeathHeight also counts as death.
+        if (healthSlider.value < 0 || playerTransform.position.y < deathHeight) GameFinished(false, "DEAD!");
         // Update still runs at timeScale 0, so Escape can unpause. Health and spawning stand still
         // because deltaTime is 0.
         if (Input.GetKeyDown (KeyCode.Escape)) SetPaused();
@@ -442,7 +442,7 @@ public class GameManager : MonoBehaviour
     /// Height below which the player counts as dead, chosen by the name of the object tagged
     /// "Respawn". Unknown names use -10.
     /// </summary>
-    float RespawnPos()
+    float DeathHeight()
     {
         switch (GameObject.FindGameObjectWithTag("Respawn").transform.name)
         {
