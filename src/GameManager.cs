@@ -185,7 +185,7 @@ public class GameManager : MonoBehaviour
         // A kill refills health to 1.0. From there, a drain of 0.04 per second leaves 25 s to the
         // next kill, and 0.01 leaves 100 s.
         healthSlider.value -= healthTimer * Time.deltaTime;
-        // Falling below the scene's height threshold from DeathHeight also counts as death.
+        // Falling below the scene's death height also counts as death.
         if (healthSlider.value < 0 || playerTransform.position.y < deathHeight) GameFinished(false, "DEAD!");
         // Update still runs at timeScale 0, so Escape can unpause. Health and spawning stand still
         // because deltaTime is 0.
